@@ -1,0 +1,8 @@
+namespace Controls.FenleRia.Controls.Frames
+{
+    public enum FrameState
+    {
+        Stop,
+        Play
+    }
+}

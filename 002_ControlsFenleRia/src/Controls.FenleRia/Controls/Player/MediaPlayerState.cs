@@ -1,0 +1,9 @@
+namespace Controls.FenleRia.MediaPlayer
+{
+    public enum MediaPlayerState
+    {
+        Play,
+        Stop,
+        Pause
+    }
+}
