@@ -7,6 +7,7 @@ using Android.Gms.Ads;
 using Microsoft.Xna.Framework;
 using AnimalAbc.AdMob;
 using AnimalAbc.Settings;
+using Controls.FenleRia.Settings;
 using FrameLayout = Android.Widget.FrameLayout;
 using View = Android.Views.View;
 
@@ -126,6 +127,7 @@ namespace AnimalAbc
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
+            Program.GameSettings = (AbcGameSettings)GameSettingsManager.LoadGameSettings(typeof(AbcGameSettings));
 
             var game = new GameAbc();
             fl = new FrameLayout(this);

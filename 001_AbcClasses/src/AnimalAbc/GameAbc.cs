@@ -57,8 +57,8 @@ namespace AnimalAbc
         /// </summary>
         protected override void Initialize()
         {
-            TouchPanel.DisplayWidth = screenBounds.Width;
-            TouchPanel.DisplayHeight = screenBounds.Height;
+            TouchPanel.DisplayWidth = bounds.Width;
+            TouchPanel.DisplayHeight = bounds.Height;
 
             base.Initialize();
         }

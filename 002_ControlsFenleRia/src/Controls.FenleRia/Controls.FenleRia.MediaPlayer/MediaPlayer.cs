@@ -60,17 +60,17 @@ namespace Controls.FenleRia.MediaPlayer
 
         private void PlaySong(int songIndex)
         {
+            if (Repeat)
+            {
+                currentIndex = 0;
+                songIndex = 0;
+            }
+
             if (songIndex < 0 || songIndex > songs.Count - 1)
             {
                 State = MediaPlayerState.Stop;
 
                 return;
-            }
-
-            if (Repeat)
-            {
-                currentIndex = 0;
-                songIndex = 0;
             }
 
             currentSong?.Stop(true);

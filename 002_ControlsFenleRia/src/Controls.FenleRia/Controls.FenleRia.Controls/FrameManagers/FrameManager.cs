@@ -42,7 +42,7 @@ namespace Controls.FenleRia.Controls.FrameManagers
 
         public bool IsCycle { get; set; } = false;
 
-        public FrameManager ActiveFrameManager { get; set; }
+        public FrameManager ActiveFrameManager { get => activeFrameManager; set => activeFrameManager = value; }
 
         public FrameManager Parent { get; private set; }
 

@@ -1,0 +1,10 @@
+using System;
+using Controls.FenleRia.Settings;
+
+namespace AnimalAbc.Settings
+{
+    [Serializable]
+    public class AbcGameSettings : GameSettings
+    {
+    }
+}
