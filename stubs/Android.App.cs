@@ -40,7 +40,7 @@ namespace Android.App
         {
             var game = (Game)typeof(Game).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             game.Components.Add(new TouchScreen(game));
-            Launcher.OnRun?.Invoke(game);
+            Launcher.OnRun?.Invoke(this);
         }
 
         public void RunOnUiThread(Action action)
@@ -51,14 +51,14 @@ namespace Android.App
 
     public static class Launcher
     {
-        internal static Action<Game> OnRun { get; private set; }
+        internal static Action<Activity> OnRun { get; private set; }
 
         public static void Main()
         {
             Start(typeof(Launcher).Assembly);
         }
 
-        public static Activity Start(Assembly app, Action<Game> onRun = null)
+        public static Activity Start(Assembly app, Action<Activity> onRun = null)
         {
             var type = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var activity = (Activity)Activator.CreateInstance(type);

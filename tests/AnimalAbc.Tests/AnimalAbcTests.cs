@@ -25,8 +25,8 @@ namespace AnimalAbc.Tests
         [Fact]
         public void StartShowsTheMenuWithTheBannerSettingsAndWinterSnowfall()
         {
-            Program.GameSettings = null;
-            var activity = GameRunner.Start(Steps, winter: true);
+            var activity = GameRunner.Activity;
+            GameRunner.Run(Steps);
             Assert.True(activity.BannerAd.IsLoaded);
             Assert.Equal(GravityFlags.Left | GravityFlags.Top, ((LinearLayout)activity.BannerAd.Parent).Gravity);
             Assert.IsType<FrameLayout>(activity.BannerAd.Parent.Parent);
@@ -44,7 +44,7 @@ namespace AnimalAbc.Tests
         [Fact]
         public void MenuButtonsStartEachPartAfreshAndBackReturnsToTheMenu()
         {
-            GameRunner.Start(Steps);
+            GameRunner.Run(Steps);
 
             IEnumerable<Func<bool>> Steps(GameAbc game)
             {
@@ -71,7 +71,7 @@ namespace AnimalAbc.Tests
         [Fact]
         public void LessonWalksTheLettersWithTheirSoundAndStaysAtTheEnds()
         {
-            GameRunner.Start(Steps);
+            GameRunner.Run(Steps);
 
             IEnumerable<Func<bool>> Steps(GameAbc game)
             {
@@ -93,13 +93,14 @@ namespace AnimalAbc.Tests
                         yield return GameRunner.NewFrame(lesson, frame);
                     }
                 }
+                menu.GoBack();
             }
         }
 
         [Fact]
         public void BannerIsPlacedAndHiddenAndTheInterstitialShowsOnceLoaded()
         {
-            var activity = GameRunner.Start(game => Array.Empty<Func<bool>>());
+            var activity = GameRunner.Activity;
             activity.SetBannerRight();
             Assert.Equal(GravityFlags.Right | GravityFlags.Top, ((LinearLayout)activity.BannerAd.Parent).Gravity);
             activity.SetBannerBottomRight();
@@ -114,6 +115,7 @@ namespace AnimalAbc.Tests
             activity.ShowInterstitialAd();
             var interstitial = (InterstitialAd)typeof(ActivityAbc).GetField("interstitial", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Assert.True(interstitial.IsShown);
+            activity.SetBannerLeft();
         }
 
         public class TestSettings : GameSettings

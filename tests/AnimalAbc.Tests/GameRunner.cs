@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using AnimalAbc.AbcClasses.AbcMainMenu;
 using Controls.FenleRia.Controls.FrameManagers;
@@ -13,34 +15,33 @@ using Xunit;
 
 namespace AnimalAbc.Tests
 {
+    // The game is started once, as the host starts it, and the tests take turns in its loop: Mesa crashes a second game.
     internal static class GameRunner
     {
-        private static readonly FieldInfo mainThreadId = typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading")
-            .GetField("_mainThreadId", BindingFlags.NonPublic | BindingFlags.Static);
+        private static readonly ConcurrentQueue<(IEnumerator<Func<bool>> Steps, TaskCompletionSource Done)> jobs =
+            new ConcurrentQueue<(IEnumerator<Func<bool>>, TaskCompletionSource)>();
+        private static readonly Lazy<ActivityAbc> activity = new Lazy<ActivityAbc>(Start);
 
-        // MonoGame keeps the first thread that touched it as its game thread: each run here makes its own thread that one.
-        // A game is not disposed, as SDL's quit makes Mesa crash the next one.
-        private static void OnThisThread()
+        public static ActivityAbc Activity => activity.Value;
+
+        private static ActivityAbc Start()
         {
-            mainThreadId.SetValue(null, Environment.CurrentManagedThreadId);
+            var started = new TaskCompletionSource<ActivityAbc>();
+            Program.Winter = true;
+            new Thread(() => Launcher.Start(typeof(ActivityAbc).Assembly, app =>
+            {
+                Program.Game.Components.Add(new Runner(Program.Game));
+                started.SetResult((ActivityAbc)app);
+            })) { IsBackground = true }.Start();
+            return started.Task.Result;
         }
 
-        public static ActivityAbc Start(Func<GameAbc, IEnumerable<Func<bool>>> steps, bool winter = false)
+        public static void Run(Func<GameAbc, IEnumerable<Func<bool>>> steps)
         {
-            OnThisThread();
-            Program.Winter = winter;
-            return (ActivityAbc)Launcher.Start(typeof(ActivityAbc).Assembly,
-                game => game.Components.Add(new Steps(game, steps((GameAbc)game))));
-        }
-
-        public static void Run(Func<Game, IEnumerable<Func<bool>>> steps)
-        {
-            OnThisThread();
-            var game = new Game();
-            new GraphicsDeviceManager(game);
-            game.Content.RootDirectory = "Content";
-            game.Components.Add(new Steps(game, steps(game)));
-            game.Run();
+            _ = Activity;
+            var done = new TaskCompletionSource();
+            jobs.Enqueue((steps(Program.Game).GetEnumerator(), done));
+            done.Task.GetAwaiter().GetResult();
         }
 
         public static AbcMainMenuFrameManager Menu(this GameAbc game)
@@ -63,35 +64,46 @@ namespace AnimalAbc.Tests
             return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
         }
 
-        private class Steps : GameComponent
+        private class Runner : GameComponent
         {
-            private readonly IEnumerator<Func<bool>> steps;
+            private (IEnumerator<Func<bool>> Steps, TaskCompletionSource Done) job;
             private Func<bool> wait;
             private int updates;
 
-            public Steps(Game game, IEnumerable<Func<bool>> steps) : base(game)
+            public Runner(Game game) : base(game)
             {
-                this.steps = steps.GetEnumerator();
             }
 
             public override void Update(GameTime gameTime)
             {
-                if (++updates > 3000)
-                {
-                    throw new TimeoutException($"Step {wait?.Method.Name} waited too long");
-                }
-                if (wait != null && !wait())
+                if (job.Steps == null && !jobs.TryDequeue(out job))
                 {
                     return;
                 }
-                if (steps.MoveNext())
+                try
                 {
-                    wait = steps.Current;
+                    if (++updates > 3000)
+                    {
+                        throw new TimeoutException($"The test waited too long at {wait?.Method.Name}");
+                    }
+                    if (wait != null && !wait())
+                    {
+                        return;
+                    }
+                    if (job.Steps.MoveNext())
+                    {
+                        wait = job.Steps.Current;
+                        return;
+                    }
+                    job.Done.SetResult();
                 }
-                else
+                catch (Exception e)
                 {
-                    Game.Exit();
+                    job.Done.SetException(e);
                 }
+                job = default;
+                wait = null;
+                updates = 0;
             }
         }
     }
