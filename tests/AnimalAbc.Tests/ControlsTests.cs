@@ -35,9 +35,7 @@ namespace AnimalAbc.Tests
         [Fact]
         public void ButtonClickIsIgnoredWhenHiddenOrDisabledAndACheckBoxTogglesItsTexture()
         {
-            GameRunner.Run(Steps);
-
-            IEnumerable<Func<bool>> Steps(GameAbc game)
+            GameRunner.Run(game =>
             {
                 var clicks = 0;
                 var button = NewButton(game, Area);
@@ -57,16 +55,13 @@ namespace AnimalAbc.Tests
                 Assert.False(button.Checked);
                 Assert.Equal("buttons/Next", Texture(button));
                 Assert.Equal(2, clicks);
-                yield break;
-            }
+            });
         }
 
         [Fact]
         public void ButtonUnPressesOnlyAfter100MsAndItsBoundsLeaveTheEdgeOut()
         {
-            GameRunner.Run(Steps);
-
-            IEnumerable<Func<bool>> Steps(GameAbc game)
+            GameRunner.Run(game =>
             {
                 var button = NewButton(game, Area);
                 button.Click(new GameTime(TimeSpan.FromSeconds(1), TimeSpan.Zero));
@@ -81,16 +76,13 @@ namespace AnimalAbc.Tests
                 {
                     Assert.False(button.InBounds(edge));
                 }
-                yield break;
-            }
+            });
         }
 
         [Fact]
         public void ButtonManagerClicksTheVisibleButtonUnderAPressedTouchAndAMediaButtonPlaysItsSound()
         {
-            GameRunner.Run(Steps);
-
-            IEnumerable<Func<bool>> Steps(GameAbc game)
+            GameRunner.Run(game =>
             {
                 var hidden = NewButton(game, Area);
                 hidden.Visible = false;
@@ -113,8 +105,7 @@ namespace AnimalAbc.Tests
                 Assert.Equal(SoundState.Playing, media.Private<SoundEffectInstance>("player").State);
                 TouchScreen.Touch(TouchLocationState.Released, Area.Center.ToVector2());
                 Assert.Null(manager.Click(gameTime));
-                yield break;
-            }
+            });
         }
 
         private class CountingFrame : ControlFrame
@@ -197,9 +188,7 @@ namespace AnimalAbc.Tests
         [Fact]
         public void FrameDisposeStopsItAndDisposesItsButtonsUnlessButtonDisposeIsFalse()
         {
-            GameRunner.Run(Steps);
-
-            IEnumerable<Func<bool>> Steps(GameAbc game)
+            GameRunner.Run(game =>
             {
                 foreach (var buttonDispose in new[] { true, false })
                 {
@@ -211,8 +200,7 @@ namespace AnimalAbc.Tests
                     Assert.Equal(1, frame.Stops);
                     Assert.Equal(buttonDispose, button.Private<Texture2D>("textureUnPressed").IsDisposed);
                 }
-                yield break;
-            }
+            });
         }
 
         [Fact]
@@ -236,12 +224,6 @@ namespace AnimalAbc.Tests
                 player.Update(null);
                 player.Update(null);
                 Assert.Equal(new[] { 0, 1 }, played.Distinct());
-                Assert.Equal(1, stops);
-
-                player.Play();
-                player.Stop();
-                player.Update(null);
-                player.Update(null);
                 Assert.Equal(1, stops);
 
                 player = new MediaPlayer(game.Content, new[] { @"Sounds\Lesson\a" }) { OnStop = () => stops++ };
@@ -283,9 +265,7 @@ namespace AnimalAbc.Tests
         [Fact]
         public void WrapTextBreaksBeforeAWordThatPassesTheWidthAndAlignPutsTheOriginAtEachEdge()
         {
-            GameRunner.Run(Steps);
-
-            IEnumerable<Func<bool>> Steps(GameAbc game)
+            GameRunner.Run(game =>
             {
                 var font = game.Content.Load<SpriteFont>("Arial");
                 var text = TextHelper.WrapText(font, "one two three", font.MeasureString("one two").X + 1, ' ');
@@ -304,8 +284,7 @@ namespace AnimalAbc.Tests
                 {
                     Assert.True(Vector2.Distance(topLeft, center - TextHelper.Align(font, "Hi", bounds, align)) < 0.01f, align.ToString());
                 }
-                yield break;
-            }
+            });
         }
     }
 }

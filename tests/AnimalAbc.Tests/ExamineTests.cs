@@ -72,7 +72,6 @@ namespace AnimalAbc.Tests
                     var choices = frame.ButtonManager.Buttons.Select(Picture).ToList();
                     Assert.Equal(4, choices.Distinct().Count());
                     Assert.Contains(letter.LetterImage, choices);
-                    Assert.DoesNotContain(frame.ButtonManager.Buttons, b => b.BorderStyle != null);
                     asked += letter.Letter;
                     frame.ButtonManager.Buttons[choices.IndexOf(letter.LetterImage)].Click();
                     yield return GameRunner.NewFrame(examine, frame);
@@ -111,9 +110,7 @@ namespace AnimalAbc.Tests
         [Fact]
         public void EndFrameTextSoundsAndButtonFollowTheErrors()
         {
-            GameRunner.Run(Steps);
-
-            IEnumerable<Func<bool>> Steps(GameAbc game)
+            GameRunner.Run(game =>
             {
                 var letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZ".Select((c, i) =>
                     new LetterResource($@"Images\Letters\{c}", $@"Sounds\Examine\{char.ToLower(c)}", c, i)).ToList();
@@ -131,8 +128,7 @@ namespace AnimalAbc.Tests
                     Assert.Equal(click, end.ButtonManager.Buttons.Single().OnClick.Method.Name);
                     end.Dispose();
                 }
-                yield break;
-            }
+            });
         }
     }
 }

@@ -33,7 +33,7 @@ namespace AnimalAbc.Tests
                 Program.Game.Components.Add(new Runner(Program.Game));
                 started.SetResult((ActivityAbc)app);
             })) { IsBackground = true }.Start();
-            return started.Task.Result;
+            return started.Task.WaitAsync(TimeSpan.FromMinutes(1)).GetAwaiter().GetResult();
         }
 
         public static void Run(Func<GameAbc, IEnumerable<Func<bool>>> steps)
@@ -41,7 +41,12 @@ namespace AnimalAbc.Tests
             _ = Activity;
             var done = new TaskCompletionSource();
             jobs.Enqueue((steps(Program.Game).GetEnumerator(), done));
-            done.Task.GetAwaiter().GetResult();
+            done.Task.WaitAsync(TimeSpan.FromMinutes(2)).GetAwaiter().GetResult();
+        }
+
+        public static void Run(Action<GameAbc> step)
+        {
+            Run(game => new Func<bool>[] { () => { step(game); return true; } });
         }
 
         public static AbcMainMenuFrameManager Menu(this GameAbc game)
