@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Controls.FenleRia.Controls;
@@ -8,6 +9,7 @@ using Controls.FenleRia.Controls.Buttons;
 using Controls.FenleRia.Controls.FrameManagers;
 using Controls.FenleRia.Controls.Frames;
 using Controls.FenleRia.MediaPlayer;
+using Controls.FenleRia.Snowfall;
 using Controls.FenleRia.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -186,20 +188,27 @@ namespace AnimalAbc.Tests
         }
 
         [Fact]
-        public void FrameDisposeStopsItAndDisposesItsButtonsUnlessButtonDisposeIsFalse()
+        public void FrameDisposeStopsItAndDisposesItsButtonsUnlessButtonDisposeIsFalseButNotTheSharedContent()
         {
             GameRunner.Run(game =>
             {
                 foreach (var buttonDispose in new[] { true, false })
                 {
-                    var button = new Button(new ButtonResource("buttons/Next", "buttons/Next"), Area,
-                        new ContentManager(game.Services, "Content"), new SpriteBatch(game.GraphicsDevice));
+                    var button = NewButton(game, Area);
+                    button.BorderStyle = new TextureStyle(Color.Red, 1);
+                    var other = NewButton(game, Area);
                     var frame = new CountingFrame(0) { ButtonDispose = buttonDispose };
                     frame.LoadButtons(new ButtonManager(new[] { button }));
                     frame.Dispose();
                     Assert.Equal(1, frame.Stops);
-                    Assert.Equal(buttonDispose, button.Private<Texture2D>("textureUnPressed").IsDisposed);
+                    Assert.Equal(buttonDispose, button.Private<Texture2D>("borderTexture").IsDisposed);
+                    Assert.False(other.Private<Texture2D>("textureUnPressed").IsDisposed);
                 }
+
+                var snowfall = new Snowfall("snowflake", game.Content, Area, Vector2.One);
+                snowfall.Dispose();
+                Assert.False(game.Content.Load<Texture2D>("snowflake").IsDisposed);
+                Assert.True(snowfall.Private<Thread>("refreshThread").Join(2000));
             });
         }
 
@@ -237,21 +246,23 @@ namespace AnimalAbc.Tests
         }
 
         [Fact]
-        public void MediaPlayerRepeatKeepsTheFirstSongAndPlayResumesAfterPause()
+        public void MediaPlayerRepeatGoesBackToTheFirstSongAfterTheLastAndPlayResumesAfterPause()
         {
             GameRunner.Run(Steps);
 
             IEnumerable<Func<bool>> Steps(GameAbc game)
             {
-                var player = new MediaPlayer(game.Content, new[] { @"Sounds\Lesson\a" }) { Repeat = true };
+                var player = new MediaPlayer(game.Content, new[] { @"Sounds\Lesson\a", @"Sounds\Lesson\b" }) { Repeat = true };
+                var played = new List<int>();
                 player.Play();
-                for (var i = 0; i < 40; i++)
+                yield return () =>
                 {
                     player.Update(null);
-                    yield return null;
-                }
+                    played.Add(player.Private<int>("currentIndex"));
+                    return played.Count == 60 || Songs().Count() == 3;
+                };
                 Assert.Equal(MediaPlayerState.Play, player.State);
-                Assert.Equal(0, player.Private<int>("currentIndex"));
+                Assert.Equal(new[] { 0, 1, 0 }, Songs());
 
                 player.Pause();
                 player.Update(null);
@@ -259,6 +270,8 @@ namespace AnimalAbc.Tests
                 player.Play();
                 player.Update(null);
                 Assert.Equal(SoundState.Playing, player.Private<SoundEffectInstance>("currentSong").State);
+
+                IEnumerable<int> Songs() => played.Where((x, i) => i == 0 || x != played[i - 1]);
             }
         }
 

@@ -60,7 +60,7 @@ namespace Controls.FenleRia.MediaPlayer
 
         private void PlaySong(int songIndex)
         {
-            if (Repeat)
+            if (Repeat && songIndex > songs.Count - 1)
             {
                 currentIndex = 0;
                 songIndex = 0;

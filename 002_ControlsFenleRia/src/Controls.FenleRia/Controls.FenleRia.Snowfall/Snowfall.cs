@@ -16,6 +16,7 @@ namespace Controls.FenleRia.Snowfall
         private readonly int vStep;
         private readonly Thread refreshThread;
         private bool first = true;
+        private bool disposed;
         private readonly List<Vector2> snowflakeOrigins = new List<Vector2>();
 
         public Snowfall(string textureName, ContentManager contentManager, Rectangle rectangle, Vector2 scale)
@@ -44,7 +45,7 @@ namespace Controls.FenleRia.Snowfall
 
             var countTime = DateTime.Now;
 
-            while (true)
+            while (!disposed)
             {
                 if (Enabled == false)
                 {
@@ -56,16 +57,19 @@ namespace Controls.FenleRia.Snowfall
 
                 if ((currentTime - beginTime).TotalMilliseconds > 45)
                 {
-                    for (var i = 0; i < snowflakeOrigins.Count; i++)
+                    lock (snowflakeOrigins)
                     {
-                        snowflakeOrigins[i] = new Vector2(snowflakeOrigins[i].X, snowflakeOrigins[i].Y + vStep);
-                    }
-
-                    for (var i = snowflakeOrigins.Count - 1; i >= 0; i--)
-                    {
-                        if (snowflakeOrigins[i].Y > frameRectangle.Bottom)
+                        for (var i = 0; i < snowflakeOrigins.Count; i++)
                         {
-                            snowflakeOrigins.RemoveAt(i);
+                            snowflakeOrigins[i] = new Vector2(snowflakeOrigins[i].X, snowflakeOrigins[i].Y + vStep);
+                        }
+
+                        for (var i = snowflakeOrigins.Count - 1; i >= 0; i--)
+                        {
+                            if (snowflakeOrigins[i].Y > frameRectangle.Bottom)
+                            {
+                                snowflakeOrigins.RemoveAt(i);
+                            }
                         }
                     }
 
@@ -87,7 +91,10 @@ namespace Controls.FenleRia.Snowfall
                         first = true;
                     }
 
-                    snowflakeOrigins.Add(new Vector2(position, -200));
+                    lock (snowflakeOrigins)
+                    {
+                        snowflakeOrigins.Add(new Vector2(position, -200));
+                    }
 
                     countTime = currentTime;
                 }
@@ -101,16 +108,18 @@ namespace Controls.FenleRia.Snowfall
                 return;
             }
 
-            for (var i = 0; i < snowflakeOrigins.Count; i++)
+            lock (snowflakeOrigins)
             {
-                spriteBatch.Draw(texture, new Rectangle(snowflakeOrigins[i].ToPoint(), snowflakeRectangle.Size), texture.Bounds, Color.White * 0.5f);
+                for (var i = 0; i < snowflakeOrigins.Count; i++)
+                {
+                    spriteBatch.Draw(texture, new Rectangle(snowflakeOrigins[i].ToPoint(), snowflakeRectangle.Size), texture.Bounds, Color.White * 0.5f);
+                }
             }
         }
 
         public void Dispose()
         {
-            texture?.Dispose();
-            refreshThread?.Abort();
+            disposed = true;
         }
     }
 }

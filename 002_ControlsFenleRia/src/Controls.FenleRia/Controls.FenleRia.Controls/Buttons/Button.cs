@@ -171,8 +171,6 @@ namespace Controls.FenleRia.Controls.Buttons
         {
             ControlsHelper.DisposeObject(blankTexture);
             ControlsHelper.DisposeObject(borderTexture);
-            ControlsHelper.DisposeObject(texturePressed);
-            ControlsHelper.DisposeObject(textureUnPressed);
         }
 
         public delegate void CallBackClick(Button button);
