@@ -129,15 +129,11 @@ namespace Controls.FenleRia.Controls.Buttons
 
         public bool InBounds(Vector2 position)
         {
-            int left = bounds.Left;
-            int right = bounds.Right;
-            int top = bounds.Top;
-            int bottom = bounds.Bottom;
-            if (position.X > left && position.X < right)
+            if (position.X > bounds.Left && position.X < bounds.Right)
             {
-                if (position.Y > top)
+                if (position.Y > bounds.Top)
                 {
-                    return position.Y < bottom;
+                    return position.Y < bounds.Bottom;
                 }
             }
             return false;
