@@ -51,9 +51,9 @@ namespace Controls.FenleRia.Drawing
         public static void DrawLineSegment(Texture2D whitePixel, SpriteBatch spriteBatch, Vector2 point1, Vector2 point2, Color color, int lineWidth)
         {
             var angle = (float) Math.Atan2(point2.Y - point1.Y, point2.X - point1.X);
-            var lenth = Vector2.Distance(point1, point2);
+            var length = Vector2.Distance(point1, point2);
 
-            spriteBatch.Draw(whitePixel, point1, null, color, angle, Vector2.Zero, new Vector2(lenth, lineWidth), SpriteEffects.None, 0);
+            spriteBatch.Draw(whitePixel, point1, null, color, angle, Vector2.Zero, new Vector2(length, lineWidth), SpriteEffects.None, 0);
         }
     }
 }
