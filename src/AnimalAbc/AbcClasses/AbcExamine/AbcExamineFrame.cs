@@ -13,15 +13,15 @@ namespace AnimalAbc.AbcClasses.AbcExamine
     {
         private readonly MediaPlayer player;
 
-        public AbcExamineFrame(BaseArgs baseArgs, List<LetterResource> letters, LetterResource letter, bool hint)
+        public AbcExamineFrame(BaseArgs baseArgs, List<LetterResource> choices, LetterResource letter, bool hint)
             : base(baseArgs)
         {
             var size = (int)Math.Round(400 * scale.Y);
-            var space = (screenBounds.Width - size * letters.Count) / (letters.Count + 1);
+            var space = (screenBounds.Width - size * choices.Count) / (choices.Count + 1);
             var buttons = new List<Button>();
-            for (var i = 0; i < letters.Count; i++)
+            for (var i = 0; i < choices.Count; i++)
             {
-                var choice = letters[i];
+                var choice = choices[i];
                 var button = new Button(new ButtonResource(choice.LetterImage, choice.LetterImage),
                     new Rectangle(space + i * (size + space), (screenBounds.Height - size) / 2, size, size), content, spriteBatch)
                 {

@@ -69,13 +69,13 @@ namespace AnimalAbc.AbcClasses.AbcExamine
 
         internal AbcExamineFrame BuildFrame()
         {
-            var tempLetters = new List<LetterResource>();
-            var tempLetter = letterList[currentPosition];
-            tempLetter.Index = currentPosition;
-            tempLetters.Add(tempLetter);
-            tempLetters.AddRange(GetRandomValues(tempLetter.Index));
-            MixArray(tempLetters);
-            return new AbcExamineFrame(new BaseArgs(content, spriteBatch, screenBounds, scale), tempLetters, tempLetter, retry >= MaxRetry)
+            var choices = new List<LetterResource>();
+            var letter = letterList[currentPosition];
+            letter.Index = currentPosition;
+            choices.Add(letter);
+            choices.AddRange(GetRandomValues(letter.Index));
+            MixArray(choices);
+            return new AbcExamineFrame(new BaseArgs(content, spriteBatch, screenBounds, scale), choices, letter, retry >= MaxRetry)
             {
                 OnNext = PrepareNext
             };
